@@ -62,6 +62,8 @@ public class GM : MonoBehaviour
 
     public Transform lockOnTarget, enemyObj, droneObj, enemyObj2, crateObj, enemyPath, spawnCenter, droneSpawnSpot, spawnCenter2, spawnCenter3, missleObj, missleLauncherLoc, crateDeliveryTargetMarker;
 
+    public Transform droneTargetMarker;
+
     
 
     public float spawnTimer, spawnTimerDrone, spawnPos, spawnPos2, spawnPosD, spawnPosD2;
@@ -208,6 +210,8 @@ public class GM : MonoBehaviour
         missleLauncherCoords = new Vector2(missleLauncherLoc.position.x, missleLauncherLoc.position.y);
 
         crateDeliveryTargetCoords = new Vector2(crateDeliveryTargetMarker.position.x, crateDeliveryTargetMarker.position.y);
+
+        droneTarget = new Vector2(droneTargetMarker.position.x, droneTargetMarker.position.y);
 
         // While reloading, Update returns early, so the overlay fade, firing and any turnOnRapid
         // request wait. The frame that ends the reload is also skipped.
