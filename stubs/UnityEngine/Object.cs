@@ -54,7 +54,7 @@ namespace UnityEngine
     {
         public readonly Transform transform;
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelf = true;
+        public bool activeSelf { get; internal set; } = true;
 
         public GameObject(string name)
         {
