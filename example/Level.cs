@@ -21,7 +21,7 @@ public class Level
         var level = new Level();
         level.camera = Make("Main Camera", 0f, 0f).AddComponent<Camera>();
         level.godzilla = Make("godzilla", 0f, -4f, 1.5f);
-        level.droneTarget = Make("droneTarget", -5f, -3f, 0.5f);
+        level.droneTarget = Make("droneTarget", -5f, -3f, 1f);
 
         level.boss = Make("boss", 0f, 3.5f).AddComponent<bossScript>();
         level.boss.floatStrength = 0.5f;

@@ -110,7 +110,7 @@ namespace UnityEngine
                 else if (d.obj is GameObject g)
                 {
                     g.transform.parent = null;
-                    Prefab(g);
+                    scene.RemoveAll(Tree(g).Contains);
                 }
             }
             Input.down.Clear();
