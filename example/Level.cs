@@ -15,9 +15,9 @@ public class Level
     public bossScript boss;
     public GameObject godzilla, droneTarget, music, sound;
 
-    public static Level Build(int seed = 1)
+    public static Level Build()
     {
-        Engine.Reset(seed);
+        Engine.Reset(1);
         var level = new Level();
         level.camera = Make("Main Camera", 0f, 0f).AddComponent<Camera>();
         level.godzilla = Make("godzilla", 0f, -4f, 1.5f);
