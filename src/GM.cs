@@ -72,7 +72,7 @@ public class GM : MonoBehaviour
 
     public float rapidFireColor;
 
-    ToggleMute thing;
+    ToggleMute muteToggle;
 
     bool enterRapidCo;
 
@@ -95,8 +95,8 @@ public class GM : MonoBehaviour
 
         // ToggleMuteOn flips the mute state rather than setting it, so this call inverts whatever
         // mute state the scene starts with.
-        thing = FindObjectOfType(typeof(ToggleMute)) as ToggleMute;
-        thing.ToggleMuteOn();
+        muteToggle = FindObjectOfType<ToggleMute>();
+        muteToggle.ToggleMuteOn();
         
 
         // The fade works on the material colour; this renderer tint stays fixed.

@@ -1,6 +1,5 @@
 // Stand-in for the engine (not on these machines): its objects, components, transforms and
 // behaviours, with only the members that the game's scripts and the example call. Engine.cs runs them.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,11 +41,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return Engine.Live(type).FirstOrDefault();
         }
     }
 
