@@ -90,7 +90,7 @@ public class GM : MonoBehaviour
         rapidFire = false;
         rapidFireColor = 0.4f;
 
-        redOverlaySR.material.color = (MinForceColour);
+        redOverlaySR.material.color = MinForceColour;
         Colour = redOverlaySR.material.color;
 
         // ToggleMuteOn flips the mute state rather than setting it, so this call inverts whatever
@@ -634,15 +634,13 @@ public class GM : MonoBehaviour
 
     void LerpAlphaUp()
     {
-        redOverlaySR.material.color = (MinForceColour);
+        redOverlaySR.material.color = MinForceColour;
 
         if (currentAlpha >= maxAlpha)
         {
 
             currentAlpha = maxAlpha;
-            Color ff = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
-
-            redOverlaySR.material.color = (ff);
+            redOverlaySR.material.color = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
             lerpUpSuccess = true;
 
         }
@@ -651,9 +649,7 @@ public class GM : MonoBehaviour
             // With startAlpha 0, each step is about maxAlpha*dt/duration: 0.3*(1/60)/0.7 ≈ 0.0071,
             // so it takes about 42 frames (0.7 s) to reach 0.3.
             currentAlpha += Mathf.Lerp(startAlpha, maxAlpha, Time.deltaTime / alphaUpduration);
-            Color link = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
-
-            redOverlaySR.material.color = (link);
+            redOverlaySR.material.color = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
         }
 
 
@@ -666,9 +662,7 @@ public class GM : MonoBehaviour
         {
             FindObjectOfType<AudioManager>().Play("norapid");
             currentAlpha = startAlpha;
-            Color ff = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
-
-            redOverlaySR.material.color = (ff);
+            redOverlaySR.material.color = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
             rapidFire = false;
 
             lerpUpSuccess = false;
@@ -679,9 +673,7 @@ public class GM : MonoBehaviour
             // With a 10 s duration the step is about 0.0005 per frame, so the fade back takes
             // about 10 s.
             currentAlpha -= Mathf.Lerp(startAlpha, maxAlpha, Time.deltaTime / alphaDownduration);
-            Color link = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
-
-            redOverlaySR.material.color = (link);
+            redOverlaySR.material.color = new Color(Colour.r, Colour.g, Colour.b, currentAlpha);
         }
 
 
