@@ -25,7 +25,7 @@ public class bossScript : MonoBehaviour
         if (!isDead)
         {
             // Bobs floatStrength above and below the starting height, one cycle every 2π seconds.
-            this.transform.position = new Vector3(this.transform.position.x, originalY + ((float)Mathf.Sin(Time.time) * floatStrength), this.transform.position.z);
+            this.transform.position = new Vector3(this.transform.position.x, originalY + (Mathf.Sin(Time.time) * floatStrength), this.transform.position.z);
         }
 
         if (isDead)
