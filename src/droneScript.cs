@@ -29,7 +29,7 @@ public class droneScript : MonoBehaviour
             speedVariance = Random.Range(0.07f, 0.15f);
 
             // Read once, so each drone flies to where droneTarget was when it spawned.
-            droneFlightTargetCoords = new Vector2(GM.droneTarget.x, GM.droneTarget.y);
+            droneFlightTargetCoords = GM.droneTarget;
             
             // The Lerp eases in and never quite arrives, so this timed destroy guarantees removal.
             Destroy(gameObject, 20);
